@@ -72,7 +72,7 @@ namespace BWSE.Tests
         public void SelectFolderWithoutDSDecmpClosesTheWindow()
         {
             File.Delete("DSDecmp.exe");
-            var dialogs = Answer(Get<Button>("button_OpenFolder").PerformClick, Folder(Data), Press("OK"));
+            var dialogs = OpenFolder(Press("OK"));
             Assert.Equal("DSDecmp.exe is missing!", MessageText(dialogs[1]));
             Assert.False(Form.Visible);
         }
@@ -82,7 +82,7 @@ namespace BWSE.Tests
         {
             MakeFolder(16, 8, 1);
             for (int n = 1; n <= 16; n++) File.Move(Path.Combine(Data, "file" + n.ToString("00000")), Path.Combine(Data, "file" + n));
-            Answer(Get<Button>("button_OpenFolder").PerformClick, Folder(Data), Press("Yes"), Press("Start"));
+            OpenFolder(Press("Yes"), Press("Start"));
             Assert.Equal(Enumerable.Range(1, 16).Select(n => "file" + n.ToString("00000")), Directory.GetFiles(Data).Select(Path.GetFileName).OrderBy(name => name));
             Assert.Equal(2, Get<ComboBox>("comboBox_FileID").Items.Count);
             AssertShows(2, 8);
@@ -253,7 +253,10 @@ namespace BWSE.Tests
 
         void Tick(string name) => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Get<CheckBox>(name), new object[] { EventArgs.Empty });
 
-        void OpenFolder() => Answer(Get<Button>("button_OpenFolder").PerformClick, Folder(Data));
+        /// <summary>
+        /// Clicks Select Folder, chooses Data, then answers the dialogs that follow.
+        /// </summary>
+        List<Form> OpenFolder(params Action<Form>[] then) => Answer(Get<Button>("button_OpenFolder").PerformClick, new[] { Folder(Data) }.Concat(then).ToArray());
 
         /// <summary>
         /// Runs an action and answers each dialog it opens, in order; a dialog beyond the answers
@@ -291,7 +294,8 @@ namespace BWSE.Tests
 
         static Action<Form> Folder(string path) => dialog =>
         {
-            dialog.Controls.OfType<TreeView>().First().SelectedNode = FindNode(dialog.Controls.OfType<TreeView>().First().Nodes, path);
+            var tree = dialog.Controls.OfType<TreeView>().First();
+            tree.SelectedNode = FindNode(tree.Nodes, path);
             Press("OK")(dialog);
         };
 
