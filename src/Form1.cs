@@ -54,8 +54,11 @@ namespace BWSE
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
                 // The image must be at least 256 by 128 pixels, because pixels up to (255, 127)
-                // are read below.
-                bm = (Bitmap)Image.FromFile(openFileDialog.FileName);
+                // are read below. Reading it from memory leaves the file unlocked.
+                Bitmap png = (Bitmap)Image.FromStream(new MemoryStream(File.ReadAllBytes(openFileDialog.FileName)));
+                if (png.Width < 256 || png.Height < 128) { png.Dispose(); MessageBox.Show("The image must be at least 256 by 128 pixels."); return; }
+                bm.Dispose();
+                bm = png;
                 pictureBox1.Image = null;
                 pictureBox1.Invalidate();
                 pictureBox1.Image = bm;
@@ -139,6 +142,8 @@ namespace BWSE
                 // the right pixel in the high nibble.
                 for (int i = 0; i < 16384; i++)
                 {
+                    // A colour that matches no slot gets index 0.
+                    TileColor = 0;
                     NewC = bm.GetPixel((int)PixelX, (int)PixelY);
                     // Rounds each channel down to a multiple of 8 so it can equal a palette colour
                     // read from the file, so 255 becomes 248.
@@ -152,7 +157,7 @@ namespace BWSE
                     if (checkBox_Sync.Checked) { NewC = Color.FromArgb((NewC.R >> 3) << 3, (NewC.G >> 3) << 3, (NewC.B >> 3) << 3); }
                     for (int j = 0; j < 16; j++)
                     {
-                        if (NewC == Palette[j]) { TileColor += (byte)(j * 16); }
+                        if (NewC == Palette[j]) { TileColor = (byte)((TileColor & 15) + j * 16); }
                     }
                     
                     PixelX += 1;
@@ -197,6 +202,7 @@ namespace BWSE
                 PalValue = (ushort)(RLCNFile.ReadByte() + (RLCNFile.ReadByte() << 8));
                 Palette[i] = Color.FromArgb((PalValue & 31) << 3, ((PalValue >> 5) & 31) << 3, ((PalValue >> 10) & 31) << 3);
             }
+            bm.Dispose();
             bm = new Bitmap(256, 128);
             CurrentByte = 0;
             RGCNFile.Position = 48;
@@ -230,6 +236,8 @@ namespace BWSE
             int Tile;
             int PaletteN;
 
+            // Nothing is loaded until a folder is opened and an entry chosen.
+            if (comboBox_FileID.SelectedIndex < 0) { return; }
             if (checkBox_Pokemon.Checked == true)
             {
                 // Each entry spans 20 files in Pokemon mode and 8 otherwise. Tile and PaletteN
@@ -326,6 +334,7 @@ namespace BWSE
                 // Integer division drops partial entries, so 100 files with Offset 20 give entries
                 // 000 to 004.
                 for (int i = 0; i < Files.Length / Offset; i++) { comboBox_FileID.Items.Add(i.ToString("000")); }
+                if (comboBox_FileID.Items.Count == 0) { MessageBox.Show("No entries found in this folder."); return; }
                 // Setting the index raises SelectedIndexChanged, which loads entry 0.
                 comboBox_FileID.SelectedIndex = 0;
                 comboBox_FileID.Enabled = true;

@@ -18,9 +18,9 @@ namespace BWSE
             progressBar1.Maximum = FileCount;
             for (int i=1; i<=FileCount; i++)
             {
-                // Renames file1 through fileN, so file7 becomes file00007. Every unpadded name
-                // from 1 to the count must exist.
-                File.Move(Form1.FilePath + "\\file"+i, Form1.FilePath + "\\file" + (i.ToString("00000")));
+                // Renames file1 through fileN, so file7 becomes file00007. Numbers with no such
+                // file, which other files add to the count, are skipped.
+                if (File.Exists(Form1.FilePath + "\\file" + i)) { File.Move(Form1.FilePath + "\\file"+i, Form1.FilePath + "\\file" + (i.ToString("00000"))); }
                 label1.Text = "Renaming: file" + i;
                 progressBar1.Value = progressBar1.Value + 1;
                 this.Update();

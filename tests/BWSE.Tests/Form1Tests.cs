@@ -60,6 +60,9 @@ namespace BWSE.Tests
         [Fact]
         public void SelectFolderListsWholeEntriesDrawsTheFirstAndLocksTheFolder()
         {
+            MakeFolder(7, 8, 1);
+            Assert.Equal("No entries found in this folder.", MessageText(OpenFolder(Press("OK"))[1]));
+            Assert.True(Get<Button>("button_OpenFolder").Enabled);
             MakeFolder(23, 8, 1);
             OpenFolder();
             Assert.Equal(new[] { "000", "001" }, Get<ComboBox>("comboBox_FileID").Items.Cast<string>());
@@ -82,8 +85,11 @@ namespace BWSE.Tests
         {
             MakeFolder(16, 8, 1);
             for (int n = 1; n <= 16; n++) File.Move(Path.Combine(Data, "file" + n.ToString("00000")), Path.Combine(Data, "file" + n));
+            // Other files, here and in a subfolder, add to the count.
+            File.WriteAllText(Path.Combine(Data, "notes.txt"), "");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Data, "old")).FullName, "file1"), "");
             OpenFolder(Press("Yes"), Press("Start"));
-            Assert.Equal(Enumerable.Range(1, 16).Select(n => "file" + n.ToString("00000")), Directory.GetFiles(Data).Select(Path.GetFileName).OrderBy(name => name));
+            Assert.Equal(Enumerable.Range(1, 16).Select(n => "file" + n.ToString("00000")).Concat(new[] { "notes.txt" }), Directory.GetFiles(Data).Select(Path.GetFileName).OrderBy(name => name));
             Assert.Equal(2, Get<ComboBox>("comboBox_FileID").Items.Count);
             AssertShows(2, 8);
         }
@@ -138,6 +144,9 @@ namespace BWSE.Tests
         {
             MakeFolder(16, 8, 1);
             OpenFolder();
+            var dialogs = Answer(Get<Button>("button_OpenPNG").PerformClick, FileName(SavePng((x, y) => Color.Red, 255)), Press("OK"));
+            Assert.Equal("The image must be at least 256 by 128 pixels.", MessageText(dialogs[1]));
+            Assert.Equal(Palette(8), File.ReadAllBytes(Path.Combine(Data, "file00008")));
             var colours = Enumerable.Range(0, 16).Select(k => Color.FromArgb(k * 16 + 7, 200 - k * 9, k * 5 + 1)).ToArray();
             string path = SavePng((x, y) => colours[(x * 3 + y) % 16]);
             Answer(Get<Button>("button_OpenPNG").PerformClick, FileName(path));
@@ -157,15 +166,22 @@ namespace BWSE.Tests
             Tick("checkBox_Pokemon");
             Tick("checkBox_Sync");
             MakeFolder(40, 20, 2, 3, 11, 12);
+            // Slot 5 of palette 19 repeats slot 3.
+            string palette = Path.Combine(Data, "file00019");
+            byte[] before = File.ReadAllBytes(palette);
+            before[50] = before[46];
+            before[51] = before[47];
+            File.WriteAllBytes(palette, before);
             OpenFolder();
-            byte[] before = File.ReadAllBytes(Path.Combine(Data, "file00019"));
-            // Colours of palette 19 in the pattern of tile 7, each channel a little above the palette's.
-            string path = SavePng((x, y) => Color.FromArgb(Rounded(Colour(19, Index(7, x, y))).ToArgb() + 0x050307));
+            Func<int, int, Color> shown = (x, y) => Rounded(Colour(19, Index(7, x, y) == 5 ? 3 : Index(7, x, y)));
+            // Colours of palette 19 in the pattern of tile 7, each channel a little above the
+            // palette's, but black, which is in no slot, on some left pixels of row 0.
+            string path = SavePng((x, y) => y == 0 && x % 4 == 2 ? Color.Black : Color.FromArgb(shown(x, y).ToArgb() + 0x050307));
             Answer(Get<Button>("button_OpenPNG").PerformClick, FileName(path));
-            Assert.Equal(before, File.ReadAllBytes(Path.Combine(Data, "file00019")));
+            Assert.Equal(before, File.ReadAllBytes(palette));
             Get<ComboBox>("comboBox_FileID").SelectedIndex = 1;
             Get<ComboBox>("comboBox_FileID").SelectedIndex = 0;
-            AssertShows(7, 19);
+            AssertShows((x, y) => y == 0 && x % 4 == 2 ? Rounded(Colour(19, 0)) : shown(x, y));
         }
 
         [Fact]
@@ -220,15 +236,15 @@ namespace BWSE.Tests
             }
         }
 
-        string SavePng(Func<int, int, Color> colour)
+        string SavePng(Func<int, int, Color> colour, int width = 256)
         {
             // Away from the folder the file dialogs open in: Mono's file view can deadlock while
             // it draws thumbnails of the images it lists.
             string path = Path.Combine(Directory.CreateDirectory(Path.Combine(Root, "images")).FullName, Path.GetRandomFileName() + ".png");
-            using (var image = new Bitmap(256, 128))
+            using (var image = new Bitmap(width, 128))
             {
                 for (int y = 0; y < 128; y++)
-                    for (int x = 0; x < 256; x++) image.SetPixel(x, y, colour(x, y));
+                    for (int x = 0; x < width; x++) image.SetPixel(x, y, colour(x, y));
                 image.Save(path, ImageFormat.Png);
             }
             return path;
@@ -260,11 +276,12 @@ namespace BWSE.Tests
 
         /// <summary>
         /// Runs an action and answers each dialog it opens, in order; a dialog beyond the answers
-        /// is closed and fails the test. Returns the dialogs.
+        /// is closed and fails the test, and so does an answer that throws. Returns the dialogs.
         /// </summary>
         static List<Form> Answer(Action action, params Action<Form>[] answers)
         {
             var dialogs = new List<Form>();
+            Exception failure = null;
             using (var timer = new Timer { Interval = 50 })
             {
                 timer.Tick += (sender, e) =>
@@ -273,11 +290,17 @@ namespace BWSE.Tests
                     if (dialog == null || dialogs.Contains(dialog)) return;
                     Action<Form> answer = dialogs.Count < answers.Length ? answers[dialogs.Count] : (Action<Form>)(form => form.Close());
                     dialogs.Add(dialog);
-                    dialog.BeginInvoke(new Action(() => answer(dialog)));
+                    // An exception in a BeginInvoke call is lost under Mono, and the dialog stays open.
+                    dialog.BeginInvoke(new Action(() =>
+                    {
+                        try { answer(dialog); }
+                        catch (Exception error) { failure = error; dialog.Close(); }
+                    }));
                 };
                 timer.Start();
                 action();
             }
+            if (failure != null) throw failure;
             Assert.Equal(answers.Length, dialogs.Count);
             return dialogs;
         }
